@@ -171,7 +171,7 @@ public static class Example {
 			string path = Path(o.transform);
 			while (state.ContainsKey(path)) path += "'";
 			state[path] = o.activeSelf ? "shown" : "hidden";
-			foreach (var c in o.GetComponents()) state[path + "." + c.GetType().Name] = Describe(c);
+			foreach (var c in o.GetComponents<Component>()) state[path + "." + c.GetType().Name] = Describe(c);
 		}
 		state["istyreinhand"] = JoyStickHandler.istyreinhand.ToString();
 		state["isLevelFinish"] = GameSetup.isLevelFinish.ToString();

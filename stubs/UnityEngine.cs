@@ -82,7 +82,7 @@ namespace UnityEngine {
 			Engine.objects.Add(this);
 		}
 
-		public IEnumerable<Component> GetComponents() => components;
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
 		public T AddComponent<T>() where T : Component, new() {
