@@ -24,6 +24,16 @@ public class JobTests {
 
 	static GameObject Obj(string name) => Engine.objects.First(o => o.name == name);
 
+	/// <summary>What the scripts print while the action runs.</summary>
+	static string Logged(Action run) {
+		var original = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try { run(); }
+		finally { Console.SetOut(original); }
+		return output.ToString();
+	}
+
 	static string Body(int slot) => Play.Car.GetComponent<Renderer>().materials[slot].name;
 
 	[Fact]
@@ -37,15 +47,14 @@ public class JobTests {
 
 	[Fact]
 	public void EquipItemsWarnsOfUnknownIDsAndAddsMissingEquipment() {
-		var output = new StringWriter();
-		var original = Console.Out;
-		Console.SetOut(output);
-		Start(9, 3);
-		var bare = new GameObject("Bare");
-		bare.AddComponent<EquipItems>().itemIDs = new[] { 1 };
-		Lines("wait 0.1");
-		Console.SetOut(original);
-		Assert.Contains("Warning: Can't resolve the item ID of 9", output.ToString());
+		var bare = default(GameObject);
+		string log = Logged(() => {
+			Start(9, 3);
+			bare = new GameObject("Bare");
+			bare.AddComponent<EquipItems>().itemIDs = new[] { 1 };
+			Lines("wait 0.1");
+		});
+		Assert.Contains("Warning: Can't resolve the item ID of 9", log);
 		Assert.Equal("Cap", Obj("Equipment").GetComponent<InvEquipment>().equipped.Values.Single().baseItem.name);
 		Assert.Equal("Wrench", bare.GetComponent<InvEquipment>().equipped.Values.Single().baseItem.name);
 	}
@@ -59,19 +68,17 @@ public class JobTests {
 
 	[Fact]
 	public void EquipRandomItemWithoutTargetOrItemsEquipsNothing() {
-		var output = new StringWriter();
-		var original = Console.Out;
-		Console.SetOut(output);
 		Start();
 		var button = Obj("RandomItemButton").GetComponent<EquipRandomItem>();
-		button.equipment = null;
-		Lines("click RandomItemButton");
-		button.equipment = Obj("Equipment").GetComponent<InvEquipment>();
-		InvDatabase.list[0].items.Clear();
-		Lines("click RandomItemButton");
-		Console.SetOut(original);
+		string log = Logged(() => {
+			button.equipment = null;
+			Lines("click RandomItemButton");
+			button.equipment = Obj("Equipment").GetComponent<InvEquipment>();
+			InvDatabase.list[0].items.Clear();
+			Lines("click RandomItemButton");
+		});
 		Assert.Empty(button.equipment.equipped);
-		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.DoesNotContain("Exception", log);
 	}
 
 	[Fact]
