@@ -4,11 +4,7 @@ using UnityEngine;
 /// Sample script showing how to equip several items on start-up.
 /// </summary>
 
-#if UNITY_3_5
 [AddComponentMenu("NGUI/Examples/Equip Items")]
-#else
-[AddComponentMenu("NGUI/Examples/Equip Items")]
-#endif
 public class EquipItems : MonoBehaviour
 {
 	/// <summary>

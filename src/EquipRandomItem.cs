@@ -5,11 +5,7 @@ using UnityEngine;
 /// automatically equipping it on the target InvEquipment.
 /// </summary>
 
-#if UNITY_3_5
 [AddComponentMenu("NGUI/Examples/Equip Random Item")]
-#else
-[AddComponentMenu("NGUI/Examples/Equip Random Item")]
-#endif
 public class EquipRandomItem : MonoBehaviour
 {
 	public InvEquipment equipment;
